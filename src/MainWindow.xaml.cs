@@ -155,6 +155,11 @@ namespace CydeVel
                     ipWorker.DoWork += new DoWorkEventHandler(getIPDoWork);
                     ipWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(getIPDone);
                     ipWorker.RunWorkerAsync();
+
+                    BackgroundWorker versionWorker = new BackgroundWorker() { WorkerSupportsCancellation = true };
+                    versionWorker.DoWork += new DoWorkEventHandler(getCurrVersionDoWork);
+                    versionWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(getCurrVersionDone);
+                    versionWorker.RunWorkerAsync();
                 }
                 else
                 {
