@@ -186,9 +186,10 @@ namespace CydeVel
                     continue;
                 }
                 string text = ReadPanelFile(panelFile);
-                if (WithoutEntries(text) != text)
+                string without = WithoutEntries(text);
+                if (without != text)
                 {
-                    WritePanelFile(panelFile, WithoutEntries(text));
+                    WritePanelFile(panelFile, without);
                 }
             }
         }
