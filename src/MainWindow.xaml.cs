@@ -451,10 +451,6 @@ namespace CydeVel
 
         private void btnToggleMinoTix_Click(object sender, RoutedEventArgs e)
         {
-            // Runs before any version is chosen, so it sees whatever add-on folder the last
-            // refresh or click left in Variables.P3Daddons.
-            MinoTix.VerifyGaugePresent();
-
             // The button Name must match the XAML x:Name exactly; any other name leaves the add-on
             // folder unchanged.
             switch (((Button)sender).Name)
@@ -466,6 +462,8 @@ namespace CydeVel
                     Variables.P3Daddons = Variables.P3Dv5addons;
                     break;
             }
+            // The gauge goes into the clicked version's add-on folder.
+            MinoTix.VerifyGaugePresent();
 
             // When the legacy check reports a match, the click stops here and nothing is written.
             if (MinoTix.CheckLegacy())
