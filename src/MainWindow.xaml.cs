@@ -152,13 +152,13 @@ namespace CydeVel
                     // The IP fetch runs on a worker thread, and its completed handler runs back on
                     // the UI thread, which is why only getIPDone touches controls.
                     BackgroundWorker ipWorker = new BackgroundWorker() { WorkerSupportsCancellation = true };
-                    ipWorker.DoWork += new DoWorkEventHandler(getIPDoWork);
-                    ipWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(getIPDone);
+                    ipWorker.DoWork += getIPDoWork;
+                    ipWorker.RunWorkerCompleted += getIPDone;
                     ipWorker.RunWorkerAsync();
 
                     BackgroundWorker versionWorker = new BackgroundWorker() { WorkerSupportsCancellation = true };
-                    versionWorker.DoWork += new DoWorkEventHandler(getCurrVersionDoWork);
-                    versionWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(getCurrVersionDone);
+                    versionWorker.DoWork += getCurrVersionDoWork;
+                    versionWorker.RunWorkerCompleted += getCurrVersionDone;
                     versionWorker.RunWorkerAsync();
                 }
                 else
